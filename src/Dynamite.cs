@@ -46,7 +46,7 @@ public class Dynamite : MonoBehaviour
             else if (collider[i].tag == "Enemy")
             {
                 float damageValue = CalculateDamageValue(Vector3.Distance(transform.position, collider[i].transform.position));
-                collider[i].GetComponent<NPC_Navigation>().GetDamage("dynamite", damageValue);
+                collider[i].GetComponent<NPC_Navigation>().GetDamage("dynamite", damageValue, null);
             }
             else if(collider[i].tag == "BossTrigger")
             {
