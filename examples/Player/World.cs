@@ -13,6 +13,7 @@ static partial class World
     static AudioSource music;
     static GameObject[] models;
     static Sprite buttonOn, buttonOff;
+    static ToDoUI toDoList;
 
     public static void Build()
     {
@@ -131,7 +132,7 @@ static partial class World
             Text("Task" + tasks[i], list, tasks[i]);
             checks[i] = Image("Check" + tasks[i], list, "Check").gameObject.Off();
         }
-        toDo.Add<ToDoUI>(t =>
+        toDoList = toDo.Add<ToDoUI>(t =>
         {
             t.MenuUI = list;
             t.CheckUIs = checks;
@@ -212,6 +213,7 @@ static partial class World
         gm.Flo = flo;
         gm.enabled = false;
         radar.GM = gm;
+        toDoList.event1 = globus;
         foreach (var screen in screens) screen.GameManager = gm;
         Obj("GameManagerDelay").Add<GameManagerDelay>(d =>
         {
