@@ -22,6 +22,15 @@ static partial class World
         return cam;
     }
 
+    /// <summary>A vehicle's camera takes over as the main one, orbiting the vehicle.</summary>
+    static GameObject DrivingCamera(string name, GameObject vehicle, float y, float z, float distance)
+    {
+        var cam = VehicleCamera(name, vehicle, y, z).Tag("MainCamera");
+        cam.Add<FlatCamera>(f => { f.target = vehicle.transform; f.distance = distance; });
+        cam.Add<BleedBehavior>();
+        return cam;
+    }
+
     static void Vehicles()
     {
         var moonObject = Obj("SpetischerCollider", null, -80, 0, -80);
@@ -60,7 +69,7 @@ static partial class World
             h.CanvasStandard = canvasStandard;
             h.CanvasHaunebu = canvas;
             h.MainCamera = mainCamera;
-            h.HaunebuCamera = VehicleCamera("HaunebuCamera", haunebu, 4, -15);
+            h.HaunebuCamera = DrivingCamera("HaunebuCamera", haunebu, 4, -15, 15);
             h.SoundEmitter = soundEmitter;
             h.CrashClips = new[] { Clip("Crash1", 1), Clip("Crash2", 1.5f) };
             h.MoonLight = moon;
@@ -134,7 +143,7 @@ static partial class World
             s.ExitTransform = leftExit.transform;
             s.Gangway = leftGangway;
             s.ResetGangway = leftGangway;
-            s.SubmarineCamera = VehicleCamera("SubmarineCamera", sub, 5, -20);
+            s.SubmarineCamera = DrivingCamera("SubmarineCamera", sub, 5, -20, 20);
             s.MainCamera = mainCamera;
             s.CanvasStandard = canvasStandard;
             s.CanvasSubmarine = canvas;
@@ -202,8 +211,7 @@ static partial class World
         busObject.Add<RCC_CarControllerV3>();
         busObject.Add<AudioListener>(l => l.enabled = false);
         Obj("BusCollider", busObject, 0, 1.5f, 0).Box(3, 3, 10);
-        var busCamera = VehicleCamera("BusCamera", busObject, 3, -10);
-        busCamera.Add<FlatCamera>(f => { f.target = busObject.transform; f.distance = 10; });
+        var busCamera = DrivingCamera("BusCamera", busObject, 3, -10, 10);
         var canvas = Ui("CanvasBus", null).Off();
         var tacho = Ui("Tacho", canvas);
         tacho.Add<TachoGUI>(t => t.SpeedNeedle = Image("TachoNeedle", tacho, "Needle").Rect());

@@ -124,8 +124,8 @@ namespace UnityEngine
         public Color backgroundColor;
         public RenderTexture targetTexture;
 
-        public static Camera main => Engine.SceneObjects.Where(g => g.tag == "MainCamera" && g.activeInHierarchy)
-            .Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
+        public static Camera main => Engine.SceneComponents.OfType<Camera>()
+            .FirstOrDefault(c => c.enabled && !c.destroyed && c.tag == "MainCamera" && c.go.activeInHierarchy);
 
         public void Render() { }
     }

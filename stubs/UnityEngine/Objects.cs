@@ -55,6 +55,7 @@ namespace UnityEngine
         {
             c.go = this;
             components.Add(c);
+            Engine.dirty = true;
         }
 
         public Transform transform => (Transform)components[0];
@@ -147,20 +148,36 @@ namespace UnityEngine
         public Vector3 localScale { get => localScl; set => localScl = value; }
         public Vector3 localEulerAngles { get => localRot.eulerAngles; set => localRot = Quaternion.Euler(value); }
 
+        /// <summary>World position, rotation and scale, computed once up the parent chain.</summary>
+        void World(out Vector3 pos, out Quaternion rot, out Vector3 scale)
+        {
+            if (parentT == null)
+            {
+                pos = localPos;
+                rot = localRot;
+                scale = localScl;
+                return;
+            }
+            parentT.World(out var pp, out var pr, out var ps);
+            pos = pp + pr * Vector3.Scale(ps, localPos);
+            rot = pr * localRot;
+            scale = Vector3.Scale(ps, localScl);
+        }
+
         public Vector3 position
         {
-            get => parentT == null ? localPos : parentT.TransformPoint(localPos);
+            get { World(out var p, out _, out _); return p; }
             set => localPos = parentT == null ? value : parentT.InverseTransformPoint(value);
         }
 
         public Quaternion rotation
         {
-            get => parentT == null ? localRot : parentT.rotation * localRot;
+            get { World(out _, out var r, out _); return r; }
             set => localRot = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value;
         }
 
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 lossyScale => parentT == null ? localScl : Vector3.Scale(parentT.lossyScale, localScl);
+        public Vector3 lossyScale { get { World(out _, out _, out var s); return s; } }
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 up => rotation * Vector3.up;
         public Transform root => parentT == null ? this : parentT.root;
@@ -192,14 +209,19 @@ namespace UnityEngine
             parentT?.children.Remove(this);
             parentT = p;
             p?.children.Add(this);
+            Engine.dirty = true;
         }
 
-        public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
+        public Vector3 TransformPoint(Vector3 p)
+        {
+            World(out var pos, out var rot, out var scale);
+            return pos + rot * Vector3.Scale(scale, p);
+        }
 
         public Vector3 InverseTransformPoint(Vector3 p)
         {
-            var s = lossyScale;
-            var local = Quaternion.Inverse(rotation) * (p - position);
+            World(out var pos, out var rot, out var s);
+            var local = Quaternion.Inverse(rot) * (p - pos);
             return new Vector3(s.x == 0 ? 0 : local.x / s.x, s.y == 0 ? 0 : local.y / s.y, s.z == 0 ? 0 : local.z / s.z);
         }
 

@@ -74,8 +74,7 @@ namespace UnityEngine
 
     public static class Physics
     {
-        static IEnumerable<Collider> Colliders => Engine.SceneObjects.Where(g => g.activeInHierarchy)
-            .SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled && !c.destroyed);
+        static IEnumerable<Collider> Colliders => Engine.SceneColliders.Where(c => c.enabled && !c.destroyed && c.go.activeInHierarchy);
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
         {
