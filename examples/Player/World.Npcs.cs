@@ -40,7 +40,7 @@ static partial class World
     static void Npcs()
     {
         Npc(Obj("Enemy1", null, 40, 0, 30).Tag("Enemy"), 30);
-        Npc(Obj("Enemy2", null, 46, 0, 30).Tag("Enemy"), 30);
+        Npc(Obj("Enemy2", null, 58, 0, 30).Tag("Enemy"), 30);
         Sheep();
 
         var peter = Obj("Peter", null, 10, 0, 20).Box(1, 2, 1);
@@ -209,6 +209,8 @@ static partial class World
         at = new Vector3(150, 0, 100);
         hexchen = Boss("HexchenLuna", at, 150, 1, "Luna", "schwurbeln", "schultüte", "dynamite");
         var lunaManager = BossManager("HexchenLuna", hexchen, at, "VanDestroyed", "Luna");
+        // Luna attacks with her own hands, not through her aggression trigger.
+        hexchen.transform.GetChild(0).GetComponent<NPC_AggressionCollider>().attackDisctance = 0;
         hexchen.GetComponent<NPC_BossDamage>().Gate = lunaManager.Gate;
         var lunaUI = Ui("CanvasLunaBar", null).Off();
         var hands = Obj("LunaHands", hexchen, 0, 1, 1);
@@ -263,7 +265,9 @@ static partial class World
         });
         Obj("Terrain", null, 200, -0.5f, 90).Add<TerrainCollider>();
 
+        // Flo+ splashes every four seconds, as its idle clip's event would call it.
         var floPlus = Obj("Flo+", null, 210, 0, 110);
+        floPlus.Add<Animator>(a => { a.speed = 0.25f; a.AddEvent(Animator.EntryState, 0.5f, "SplashAttack"); });
         floPlus.Add<NPC_FloPlus>(f =>
         {
             f.Body = Obj("FloPlusBody", floPlus);

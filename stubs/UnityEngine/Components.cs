@@ -30,6 +30,7 @@ namespace UnityEngine
         [NonSerialized] string state = EntryState;
         [NonSerialized] string enteredBy;
         [NonSerialized] float stateTime;
+        readonly List<(string state, float time, string function)> events = new();
 
         public const float WalkSpeed = 2;
 
@@ -52,6 +53,10 @@ namespace UnityEngine
         public float GetLayerWeight(int layerIndex) => layerWeights.TryGetValue(layerIndex, out var w) ? w : 0;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { state = state, normalizedTime = stateTime };
 
+        /// <summary>An event of the clips there are none of: each time the state passes that
+        /// point of its loop, the function is sent to this object (Player).</summary>
+        public void AddEvent(string stateName, float time, string function) => events.Add((stateName, time, function));
+
         void Enter(string name, float time, string how)
         {
             state = name;
@@ -61,7 +66,10 @@ namespace UnityEngine
 
         void IEnginePart.Tick(float dt)
         {
+            float before = stateTime;
             stateTime += dt * speed;
+            foreach (var e in events)
+                if (e.state == state && Math.Floor(before - e.time) < Math.Floor(stateTime - e.time)) Engine.Send(gameObject, e.function, false);
             if (enteredBy == "trigger" && stateTime >= 1) Enter(EntryState, 0, null);
             if (!applyRootMotion) return;
             float side = (GetBool("strafeRight") ? 1 : 0) - (GetBool("strafeLeft") ? 1 : 0);
