@@ -59,8 +59,8 @@ OBJ is an object's name (quote names with spaces: ""Sky Dome""); avatar is the o
     public GameObject Find(string name)
     {
         if (name == "avatar")
-            return GameObject.FindGameObjectWithTag("LocalAvatar")
-                ?? Engine.SceneObjects.FirstOrDefault(g => g.activeInHierarchy && g.GetComponent<AvatarInformation>() != null);
+            return GameObject.FindGameObjectWithTag("LocalAvatar") ?? Engine.SceneObjects
+                .Where(g => g.GetComponent<AvatarInformation>() != null).OrderBy(g => g.activeInHierarchy ? 0 : 1).FirstOrDefault();
         return Engine.SceneObjects.Where(g => g.name == name).OrderBy(g => g.activeInHierarchy ? 0 : 1).FirstOrDefault();
     }
 
