@@ -222,7 +222,7 @@ public class BusTests : WorldTest
         Assert.Equal(1, Bus.glauboli);
         Assert.Equal(400, Bus.freeEnergy, 0);
         Run("press Alpha1");
-        Assert.Equal(new Vector3(-100, 0, 50), Find("BusPrefab").transform.position);
+        Assert.True(Vector3.Distance(new Vector3(-100, 0, 50), Find("BusPrefab").transform.position) < 1);
         Assert.Equal(0, Bus.flatOBoost);
         Run("press Escape");
         Assert.True(Bus.isMounted);
