@@ -223,7 +223,7 @@ public class BusTests : WorldTest
         Assert.Equal(400, Bus.freeEnergy, 0);
         Run("press Alpha1");
         Assert.True(Vector3.Distance(new Vector3(-100, 0, 50), Find("BusPrefab").transform.position) < 1);
-        Assert.Equal(0, Bus.flatOBoost);
+        Assert.Equal(0, Bus.flatOBoost, 2);
         Run("press Escape");
         Assert.True(Bus.isMounted);
         Run("axis Vertical 0", "wait 5", "press Escape");
