@@ -42,6 +42,7 @@ static partial class World
             f.NonHit = Particle("FlakNonHit");
             f.SatilliteHit = Particle("FlakTargetHit");
             f.FlakCam = flakCam;
+            f.Main = mainCamera.GetComponent<Camera>();
             f.FlakTransform = turret.transform;
             f.CanvasFlakUI = canvas;
             f.CanvasStandardUI = canvasStandard;
@@ -67,6 +68,7 @@ static partial class World
         p900.Add<P900>(p =>
         {
             p.P900Cam = VehicleCamera("P900Cam", p900, 1.5f, 0);
+            p.Main = mainCamera.GetComponent<Camera>();
             p.Normal = 1;
             p.Wahrheit = 1 | 1 << 8;
             p.TeleskopTransfrom = Obj("TeleskopBody", null, -20, 0, -60).transform;

@@ -84,7 +84,7 @@ namespace UnityEngine
             foreach (var c in Colliders)
             {
                 c.Box(out var min, out var max);
-                if (Inside(origin, min, max)) continue;
+                if (Inside(origin, min, max) || min.x == max.x || min.y == max.y || min.z == max.z) continue;
                 if (!Slab(origin, dir, min, max, out float t, out Vector3 normal) || t > best) continue;
                 best = t;
                 hitInfo = new RaycastHit { collider = c, point = origin + dir * t, normal = normal, distance = t };
