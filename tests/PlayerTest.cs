@@ -28,7 +28,7 @@ public abstract class PlayerTest : IDisposable
     protected GameObject Find(string name) => player.Find(name);
     protected T Get<T>(string name) where T : class => player.Find(name).GetComponent<T>();
 
-    public void Dispose()
+    public virtual void Dispose()
     {
         Assert.Empty(Engine.Errors);
         File.Delete(prefsFile);
