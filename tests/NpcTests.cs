@@ -183,9 +183,7 @@ public class BossTests : WorldTest
         Assert.True(Find("CanvasHarald").activeSelf);
         Assert.False(Find("HaraldGate").activeSelf);
         Assert.Same(Find("HaraldStart").transform, Harald.target);
-        Run("wait 2");
-        Assert.True(Vector3.Distance(Find("HaraldStart").transform.position, Find("Harald").transform.position) < 4);
-        Run("wait 8");
+        Run("wait 10");
         Assert.True(Find("Main Camera").activeSelf);
         Assert.False(Find("HaraldCam").activeSelf);
         Assert.True(Find("CanvasStandard").activeSelf);

@@ -273,15 +273,16 @@ public class PropTests : WorldTest
     }
 
     [Fact]
-    public void MovingPropsBallSatelliteSignAndWheel()
+    public void MovingPropsSatelliteBallSignAndWheel()
     {
+        float spin = Find("Satellit").transform.localEulerAngles.y;
         Run("wait 1");
+        Assert.Equal((spin + 10) % 360, Find("Satellit").transform.localEulerAngles.y, 0);
         var ball = Find("Ball(Clone)");
         Assert.Equal(2, ball.GetComponent<Rigidbody>().velocity.magnitude, 2);
         Run("wait 3.3");
         Assert.False(ball);
         Assert.NotNull(Find("Ball(Clone)"));
-        Assert.Equal(10 * Time.time % 360, Find("Satellit").transform.localEulerAngles.y, 0);
         Assert.Equal(Camera.main.transform.eulerAngles, Find("SignText").transform.eulerAngles);
         Assert.Equal(1, Get<MeshRenderer>("SignText").material.color.a);
         Run("goto Haunebu", "wait 1");

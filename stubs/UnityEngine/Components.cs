@@ -50,7 +50,6 @@ namespace UnityEngine
         public void ResetTrigger(string name) { }
         public void Play(string stateName, int layer, float normalizedTime) => Enter(stateName, normalizedTime, null);
         public void SetLayerWeight(int layerIndex, float weight) => layerWeights[layerIndex] = weight;
-        public float GetLayerWeight(int layerIndex) => layerWeights.TryGetValue(layerIndex, out var w) ? w : 0;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { state = state, normalizedTime = stateTime };
 
         /// <summary>An event of the clips there are none of: each time the state passes that

@@ -23,7 +23,6 @@ namespace UnityEngine
         public static Vector3 one => new Vector3(1, 1, 1);
         public static Vector3 forward => new Vector3(0, 0, 1);
         public static Vector3 up => new Vector3(0, 1, 0);
-        public static Vector3 right => new Vector3(1, 0, 0);
 
         public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
         public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
@@ -130,12 +129,6 @@ namespace UnityEngine
             float yaw = MathF.Atan2(f.x, f.z) * Mathf.Rad2Deg;
             float pitch = -MathF.Asin(Mathf.Clamp(f.y, -1, 1)) * Mathf.Rad2Deg;
             return Euler(pitch, yaw, 0);
-        }
-
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float d = MathF.Abs(a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w);
-            return 2 * MathF.Acos(MathF.Min(d, 1)) * Mathf.Rad2Deg;
         }
     }
 

@@ -85,9 +85,6 @@ namespace UnityEngine.Networking
             return new UnityWebRequestAsyncOperation { done = () => WWW.Finish(request) };
         }
 
-        public bool isDone => request != null && request.IsCompleted;
-        public string error => !isDone ? null : request.IsCompletedSuccessfully && request.Result.IsSuccessStatusCode ? null : "request failed";
-
         public void Dispose() { }
     }
 }

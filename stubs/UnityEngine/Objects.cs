@@ -78,7 +78,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
         public T[] GetComponents<T>() where T : class => components.Where(c => !c.destroyed).OfType<T>().ToArray();
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
@@ -125,8 +124,6 @@ namespace UnityEngine
                 Engine.Refresh(go);
             }
         }
-
-        public bool isActiveAndEnabled => enabledSelf && go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -136,7 +133,7 @@ namespace UnityEngine
         public static void print(object message) => Engine.Log.WriteLine(message);
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Vector3 localPos, localScl = Vector3.one;
         internal Quaternion localRot = Quaternion.identity;
@@ -183,7 +180,6 @@ namespace UnityEngine
         public Transform root => parentT == null ? this : parentT.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         public Transform parent
         {

@@ -58,7 +58,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime => 0.02f;
-        public static float time => (float)Engine.now;
     }
 
     public enum CursorLockMode { None, Locked }
