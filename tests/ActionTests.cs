@@ -162,6 +162,10 @@ public class ItemTests : WorldTest
         Assert.True(Get<Animator>("YggiJojo").GetCurrentAnimatorStateInfo(0).IsName("death"));
         Assert.Equal(1, PlayerPrefs.GetInt("Yggi"));
         Assert.Equal(0, Info.life);
+        Run("quit");
+        Restart();
+        Run("load 3", "wait 0.1");
+        Assert.True(Get<Animator>("YggiJojo").GetCurrentAnimatorStateInfo(0).IsName("death"));
     }
 
     [Fact]

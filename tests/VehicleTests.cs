@@ -104,6 +104,14 @@ public class HaunebuTests : WorldTest
         Run("wait 1");
         Assert.Equal(life, Haunebu.life);
     }
+
+    [Fact]
+    public void TheAutomaticFlakHitsTheSubmarineThroughItsHullTarget()
+    {
+        Find("Submarine").transform.position = new Vector3(0, 76, -250);
+        Run("enter AutomatikFlak SubmarineTarget", "wait 0.5");
+        Assert.InRange(Get<SubmarineControl>("Submarine").life, 10000 - 3 * 150, 10000 - 2 * 100);
+    }
 }
 
 public class SubmarineTests : WorldTest

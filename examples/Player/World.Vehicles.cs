@@ -118,7 +118,9 @@ static partial class World
 
     static void Submarine()
     {
-        var sub = Obj("Submarine", null, 422.5f, 69, 753.5f).Box(4, 4, 20);
+        // The hull's own collider sits at the keel; the flak aims at the target collider above it.
+        var sub = Obj("Submarine", null, 422.5f, 69, 753.5f);
+        sub.Add<BoxCollider>(b => { b.center = new Vector3(0, -1.5f, 0); b.size = new Vector3(1, 1, 4); });
         sub.transform.eulerAngles = new Vector3(0, -90, 0);
         sub.Add<Animator>();
         sub.Audio(3, true);
