@@ -138,11 +138,9 @@ OBJ is an object's name (quote names with spaces: ""Sky Dome""); avatar is the o
 
     static string[] Split(string line)
     {
-        var parts = new System.Collections.Generic.List<string>();
-        foreach (var piece in line.Trim().Split('"'))
-            parts.Add(piece);
+        var parts = line.Trim().Split('"');
         var result = new System.Collections.Generic.List<string>();
-        for (int i = 0; i < parts.Count; i++)
+        for (int i = 0; i < parts.Length; i++)
             if (i % 2 == 1) result.Add(parts[i]);
             else result.AddRange(parts[i].Split(' ', StringSplitOptions.RemoveEmptyEntries));
         return result.ToArray();

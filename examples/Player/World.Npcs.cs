@@ -179,9 +179,9 @@ static partial class World
         return manager;
     }
 
-    static GameObject Boss(string name, Vector3 at, float life, int bossID, string killed, params string[] hurting)
+    static GameObject Boss(string name, Vector3 at, float life, int bossID, float attackDistance, string killed, params string[] hurting)
     {
-        var aggression = Npc(Obj(name, null, at.x, 0, at.z).Tag("Enemy"), life, 3);
+        var aggression = Npc(Obj(name, null, at.x, 0, at.z).Tag("Enemy"), life, attackDistance);
         var npc = aggression.npc;
         npc.GetComponent<NPC_Navigation>().bossStart = Obj(name + "Start", null, at.x, 0, at.z - 8).transform;
         npc.GetComponent<NPC_Navigation>().loot = 10;
@@ -201,16 +201,15 @@ static partial class World
     static void Bosses()
     {
         var at = new Vector3(100, 0, 100);
-        harald = Boss("Harald", at, 150, 0, "OnkelHarald", "dynamite", "schultüte");
+        harald = Boss("Harald", at, 150, 0, 3, "OnkelHarald", "dynamite", "schultüte");
         var haraldManager = BossManager("Harald", harald, at, "GlobusDestroyed", "OnkelHarald");
         harald.GetComponent<NPC_BossDamage>().Gate = haraldManager.Gate;
         globusManager = haraldManager;
 
         at = new Vector3(150, 0, 100);
-        hexchen = Boss("HexchenLuna", at, 150, 1, "Luna", "schwurbeln", "schultüte", "dynamite");
-        var lunaManager = BossManager("HexchenLuna", hexchen, at, "VanDestroyed", "Luna");
         // Luna attacks with her own hands, not through her aggression trigger.
-        hexchen.transform.GetChild(0).GetComponent<NPC_AggressionCollider>().attackDisctance = 0;
+        hexchen = Boss("HexchenLuna", at, 150, 1, 0, "Luna", "schwurbeln", "schultüte", "dynamite");
+        var lunaManager = BossManager("HexchenLuna", hexchen, at, "VanDestroyed", "Luna");
         hexchen.GetComponent<NPC_BossDamage>().Gate = lunaManager.Gate;
         var lunaUI = Ui("CanvasLunaBar", null).Off();
         var hands = Obj("LunaHands", hexchen, 0, 1, 1);
