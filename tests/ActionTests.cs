@@ -13,11 +13,11 @@ public class AttackTests : WorldTest
         Run("goto Enemy1 3", "press Alpha1");
         float cost = 100 - Info.schwurbel;
         Assert.InRange(cost, 10, 15);
-        Assert.Equal(90 + cost / 3, Info.life, 3);
-        Assert.Equal(30 - cost, Enemy("Enemy1").life, 3);
+        Assert.Equal(90 + cost / 3, Info.life, 0.001f);
+        Assert.Equal(30 - cost, Enemy("Enemy1").life, 0.001f);
         Assert.Same(Avatar.transform, Enemy("Enemy1").target);
         Run("press Alpha1");
-        Assert.Equal(100 - cost, Info.schwurbel, 3);
+        Assert.Equal(100 - cost, Info.schwurbel, 0.001f);
         Run("wait 2", "press Alpha1");
         Assert.True(Info.schwurbel < 100 - cost);
     }

@@ -203,7 +203,7 @@ public class BossTests : WorldTest
         Harald.life = 100;
         Run("press Alpha1");
         float cost = 100 - Info.schwurbel;
-        Assert.Equal(100 + 3 * cost, Harald.life, 3);
+        Assert.Equal(100 + 3 * cost, Harald.life, 0.001f);
         Harald.life = 5;
         Info.LoadWeapon(1);
         Run("press Alpha2", "enter SchultueteHit Harald", "wait 0.1");
