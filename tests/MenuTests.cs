@@ -18,6 +18,16 @@ public class MenuTests : PlayerTest
     }
 
     [Fact]
+    public void AMistypedCommandIsAnsweredAndThePlayerGoesOn()
+    {
+        Refused("axis Mouse X 90");
+        Refused("button NoSuchObject Run");
+        Run("axis \"Mouse X\" 90", "wait 0.1");
+        Assert.Equal(90, Input.GetAxis("Mouse X"));
+        Assert.False(player.Ended);
+    }
+
+    [Fact]
     public void IntroFadesOutByItselfAfter85Seconds()
     {
         Run("wait 84");

@@ -159,14 +159,21 @@ public class FriendlyNpcTests : WorldTest
     }
 
     [Fact]
-    public void ToniMahagoniWalksOffAtHalfPastTwelve()
+    public void ToniMahagoniWalksOffAtHalfPastTwelveAndPeesWhenTriggered()
     {
-        Get<TOD_Sky>("Sky Dome").Cycle.Hour = 12.49f;
-        Run("wait 1");
+        // The day starts at 12 h and an hour lasts 75 s: 12.5 h comes 37.5 s after loading.
+        Run("wait 31.5");
         Assert.False(Find("ToniTalking").activeSelf);
         Assert.Equal(Find("ToniPeeing").transform.position, Get<NavMeshAgent>("ToniMahagoni").destination);
         Run("wait 10");
         Assert.True(Vector3.Distance(Find("ToniPeeing").transform.position, Find("ToniMahagoni").transform.position) < 0.5f);
+        Run("set ToniMahagoni PeeingTrigger true", "wait 0.1");
+        Assert.True(Find("ToniPeeingParticle").activeSelf);
+        Run("wait 25");
+        Assert.False(Find("ToniPeeingParticle").activeSelf);
+        Assert.True(Find("ToniTalking").activeSelf);
+        Run("wait 3");
+        Assert.True(Vector3.Distance(Find("ToniIdle").transform.position, Find("ToniMahagoni").transform.position) < 0.5f);
     }
 }
 
@@ -240,6 +247,19 @@ public class BossTests : WorldTest
         Assert.False(Find("HaraldGate").activeSelf);
         Assert.False(Find("BossfightFrame").activeSelf);
     }
+
+    [Fact]
+    public void DyingDuringAnIntroBleedsOnTheBossCameraRespawnsAndQuitSaves()
+    {
+        Run("button HaraldBossTrigger ActivateBossFight", "wait 0.1", "button avatar GetHit 200");
+        Assert.Equal("HaraldCam", Camera.main.name);
+        Assert.True(Get<BleedBehavior>("HaraldCam").autoFadeOut);
+        Run("wait 5");
+        Assert.Equal(100, Info.life);
+        Assert.Equal(0, BleedBehavior.BloodAmount);
+        Run("quit");
+        Assert.Equal(200, PlayerPrefs.GetFloat("xSensMouse"));
+    }
 }
 
 public class LunaTests : WorldTest
@@ -253,9 +273,12 @@ public class LunaTests : WorldTest
         Get<NPC_Navigation>("HexchenLuna").life = 75;
         Run("wait 0.1");
         Assert.Equal(0.5f, Get<Image>("LunaFill").fillAmount);
-        Assert.True(Get<Animator>("HexchenLuna").GetCurrentAnimatorStateInfo(0).IsName("lunaAttack"));
+        Assert.True(Get<Animator>("HexchenLuna").GetCurrentAnimatorStateInfo(0).IsName("Attack"));
         Assert.False(Get<DamageCollider>("LunaHands").activeFlag);
-        Run("wait 1");
+        Run("wait 0.5");
+        // One attack a state: it is not restarted each frame.
+        Assert.InRange(Get<Animator>("HexchenLuna").GetCurrentAnimatorStateInfo(0).normalizedTime, 0.3f, 1);
+        Run("wait 0.5");
         Assert.True(Get<DamageCollider>("LunaHands").activeFlag);
         Run("enter LunaHands");
         Assert.Equal(85, Info.life);
@@ -287,6 +310,11 @@ public class LunaTests : WorldTest
         Assert.False(Find("LunaArenaGate").activeSelf);
         Assert.False(Find("CanvasLunaBar").activeSelf);
         Assert.Equal("LunaDeath", Get<AudioSource>("HexchenLuna").clip.name);
+        Run("wait 2");
+        // She dies once: the Death state lasts and is not entered again.
+        var death = Get<Animator>("HexchenLuna").GetCurrentAnimatorStateInfo(0);
+        Assert.True(death.IsName("Death"));
+        Assert.True(death.normalizedTime > 2);
         Run("quit");
         Restart();
         Run("load 3", "wait 0.1");

@@ -17,10 +17,13 @@ public abstract class PlayerTest : IDisposable
 
     protected PlayerTest() => player = new Player(prefsFile, output);
 
+    /// <summary>Types the commands; a command the Player refuses fails the test.</summary>
     protected void Run(params string[] commands)
     {
-        foreach (var command in commands) player.Run(command);
+        foreach (var command in commands) Assert.True(player.Run(command), "refused: " + command);
     }
+
+    protected void Refused(string command) => Assert.False(player.Run(command), "ran: " + command);
 
     /// <summary>Starts the Player again on the same PlayerPrefs file, as a new session would.</summary>
     protected void Restart() => player = new Player(prefsFile, output);

@@ -24,6 +24,7 @@ public class HaunebuTests : WorldTest
         Assert.Equal(30, Haunebu.Speed);
         Assert.Equal(75, Find("Haunebu").transform.position.y, 2);
         Assert.Equal(0.7f, Get<AudioSource>("Haunebu").pitch, 3);
+        Assert.True(Get<AudioSource>("Haunebu").isPlaying);
         Assert.Equal(360 - 162, Find("SpeedNeedle").transform.localEulerAngles.z, 1);
         Run("button CanvasHaunebu ToggleLandingGear", "hold Q", "wait 2", "release Q");
         Assert.Equal(60, Haunebu.Speed);
@@ -44,7 +45,7 @@ public class HaunebuTests : WorldTest
     public void ExitNeedsAStandstillWithTheGearDown()
     {
         Board();
-        Run("hold Q", "wait 0.5", "release Q", "button CanvasHaunebu ExitHaunebul");
+        Run("hold Q", "wait 0.5", "release Q", "button Haunebu ExitHaunebul");
         Assert.True(Haunebu.isBoarded);
         Run("hold E", "wait 1", "release E", "button CanvasHaunebu ToggleLandingGear", "button Haunebu ExitHaunebul");
         Assert.True(Haunebu.isBoarded);
@@ -108,8 +109,7 @@ public class HaunebuTests : WorldTest
     [Fact]
     public void TheAutomaticFlakHitsTheSubmarineThroughItsHullTarget()
     {
-        Find("Submarine").transform.position = new Vector3(0, 76, -250);
-        Run("enter AutomatikFlak SubmarineTarget", "wait 0.5");
+        Run("enter HarbourFlak SubmarineTarget", "wait 0.5");
         Assert.InRange(Get<SubmarineControl>("Submarine").life, 10000 - 3 * 150, 10000 - 2 * 100);
     }
 }

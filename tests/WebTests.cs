@@ -31,7 +31,7 @@ public class WebTests : WorldTest
         int port = ((IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
         folder = Directory.CreateTempSubdirectory().FullName;
-        File.WriteAllText(Path.Combine(folder, "highscores.txt"), "100\tEva\n");
+        File.WriteAllText(Path.Combine(folder, "highscores.txt"), "90061\tOtto\n100\tEva\n");
         app = GameServer.Start(port, folder);
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", $"http://127.0.0.1:{port}");
         return port;
@@ -63,7 +63,7 @@ public class WebTests : WorldTest
     [Fact]
     public void TheFinaleListsTheStoredScoresAndSendsTheNewOne()
     {
-        Assert.Equal("1. Eva 00:01:40", Get<Text>("HighScoreList").text);
+        Assert.Equal("1. Eva 00:01:40\n2. Otto 25:01:01", Get<Text>("HighScoreList").text);
         Get<GlobusSprengung>("GlobusStatue").isDestroyed = 1;
         foreach (var flag in new[] { "OnkelHarald", "Haunebu", "Yggi", "VanDestroyed", "Luna", "Hafen", "Winfin", "Eiswall", "KingFlo" })
             PlayerPrefs.SetInt(flag, 1);
@@ -73,7 +73,7 @@ public class WebTests : WorldTest
         Assert.Equal(2, Engine.LoadedLevel);
         Assert.Equal(0, PlayerPrefs.GetInt("KingFlo"));
         for (int i = 0; i < 50 && !Stored("highscores.txt").Contains("Max M"); i++) Thread.Sleep(100);
-        var score = Stored("highscores.txt").Split('\n')[1].Split('\t');
+        var score = Stored("highscores.txt").Split('\n')[2].Split('\t');
         Assert.InRange(float.Parse(score[0], System.Globalization.CultureInfo.InvariantCulture), 3725 + 106, 3725 + 108);
         Assert.Equal("Max M", score[1]);
     }

@@ -166,12 +166,13 @@ public class WorldCoreTests : WorldTest
     {
         Run("button PanelSettings ToogleSettingsMenu");
         Assert.True(Find("SettingsWindow").activeSelf);
-        Run("button SliderXSens set_value 350", "button PanelSettings ChangeXSens",
-            "button SliderZoomSens set_value 70.6", "button PanelSettings ChangeScrollSens",
-            "button SliderVolume set_value 0.3", "button PanelSettings ChangeVolume",
+        Run("button SliderXSens set_value 350", "button SliderYSens set_value 120", "button SliderZoomSens set_value 70.6",
+            "button SliderVolume set_value 0.3", "button SliderMusicVolume set_value 0.9",
             "button PanelSettings ChangeYAxisDirection", "button PanelSettings ToggleMinimap");
         var flat = Get<FlatCamera>("Main Camera");
         Assert.Equal(350, flat.xSpeed);
+        Assert.Equal(120, flat.ySpeed);
+        Assert.Equal(0.9f, Get<AudioSource>("MusicEmitter").volume);
         Assert.Equal(70, flat.zoomRate);
         Assert.Equal(0.3f, AudioListener.volume);
         Assert.Equal(-1, flat.yInvert);
@@ -187,6 +188,7 @@ public class WorldCoreTests : WorldTest
         Assert.Equal(-1, Get<FlatCamera>("Main Camera").yInvert);
         Assert.Equal(0.3f, AudioListener.volume);
         Assert.Equal(70, Get<Slider>("SliderZoomSens").value);
+        Assert.Equal(0.9f, Get<AudioSource>("MusicEmitter").volume);
         Assert.False(Find("PanelMinimap").activeSelf);
     }
 

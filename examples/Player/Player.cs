@@ -17,7 +17,7 @@ public class Player
   load N                      load scene N (1 intro, 2 menu, 3 world)
   wait S                      run S seconds of frames
   press KEY | hold KEY | release KEY   a KeyCode name (Space, Alpha1, Escape, Mouse0, Home, F11...)
-  axis NAME V                 set an input axis (Vertical, Horizontal, Mouse X, Mouse Y, Mouse ScrollWheel)
+  axis NAME V                 set an input axis (Vertical, Horizontal, ""Mouse X"", ""Mouse Y"", ""Mouse ScrollWheel"")
   click OBJ | mousedown OBJ | mouseup OBJ
   button OBJ METHOD [ARG]     a UI button: METHOD(ARG) on OBJ's component that has it
   enter OBJ [OTHER] | exit OBJ [OTHER]   trigger OBJ with OTHER's collider (default: the avatar)
@@ -25,6 +25,7 @@ public class Player
   goto OBJ [DIST]             put the avatar DIST (default 2) in front of OBJ, facing it
   show                        the screen: cameras, visible UI, visible 3D texts
   inspect OBJ                 OBJ's components and their public fields
+  set OBJ FIELD VALUE         set a public field of OBJ's component that has it, as the Inspector does
   quit                        Application.Quit
 OBJ is an object's name (quote names with spaces: ""Sky Dome""); avatar is the object tagged LocalAvatar.";
 
@@ -72,18 +73,21 @@ OBJ is an object's name (quote names with spaces: ""Sky Dome""); avatar is the o
         return g;
     }
 
-    public void Run(string line)
+    /// <summary>Runs one command; false when it is refused (no such object, key or argument...).</summary>
+    public bool Run(string line)
     {
         var args = Split(line);
-        if (args.Length == 0 || args[0].StartsWith("#")) return;
+        if (args.Length == 0 || args[0].StartsWith("#")) return true;
         output.WriteLine("> " + line.Trim());
         try
         {
             Execute(args);
+            return true;
         }
-        catch (ArgumentException e)
+        catch (Exception e) when (e is ArgumentException || e is FormatException || e is InvalidCastException)
         {
             output.WriteLine(e.Message);
+            return false;
         }
     }
 
@@ -129,6 +133,7 @@ OBJ is an object's name (quote names with spaces: ""Sky Dome""); avatar is the o
             case "goto": Goto(Need(Arg(1), false), Number(2, "2")); break;
             case "show": Show(); break;
             case "inspect": Inspect(Need(Arg(1), false)); break;
+            case "set": Set(Need(Arg(1), false), Arg(2), Arg(3)); break;
             case "quit": Application.Quit(); break;
             default: throw new ArgumentException($"unknown command {a[0]}; try help");
         }
@@ -167,6 +172,19 @@ OBJ is an object's name (quote names with spaces: ""Sky Dome""); avatar is the o
             return;
         }
         throw new ArgumentException($"{target.name} has no {method}");
+    }
+
+    void Set(GameObject target, string field, string value)
+    {
+        foreach (var c in target.GetComponents<Component>())
+        {
+            var f = c.GetType().GetField(field, BindingFlags.Public | BindingFlags.Instance);
+            if (f == null) continue;
+            f.SetValue(c, Convert.ChangeType(value, f.FieldType, CultureInfo.InvariantCulture));
+            output.WriteLine($"{target.name}: {c.GetType().Name}.{field}={Value(f.GetValue(c))}");
+            return;
+        }
+        throw new ArgumentException($"{target.name} has no {field}");
     }
 
     void Goto(GameObject target, float distance)

@@ -157,8 +157,11 @@ static partial class World
     static BossFightManager BossManager(string boss, GameObject npc, Vector3 at, string activation, string own)
     {
         var gate = Obj(boss + "Gate", null, at.x, 0, at.z - 15).Box(10, 4, 1);
-        var cam = Obj(boss + "Cam", null, at.x, 5, at.z - 20).Off();
+        // The intro camera is the main one while it shows; with no target it keeps its fixed view.
+        var cam = Obj(boss + "Cam", null, at.x, 5, at.z - 20).Tag("MainCamera").Off();
         cam.Add<Camera>();
+        cam.Add<FlatCamera>();
+        cam.Add<BleedBehavior>();
         var canvas = Ui("Canvas" + boss, null).Off();
         Text("Text" + boss, canvas, boss);
         var manager = Obj(boss + "FightManager", null, at.x, 0, at.z - 10).Tag("BossFightManager").Add<BossFightManager>(m =>
@@ -211,6 +214,9 @@ static partial class World
         hexchen = Boss("HexchenLuna", at, 150, 1, 0, "Luna", "schwurbeln", "schultüte", "dynamite");
         var lunaManager = BossManager("HexchenLuna", hexchen, at, "VanDestroyed", "Luna");
         hexchen.GetComponent<NPC_BossDamage>().Gate = lunaManager.Gate;
+        var lunaAnim = hexchen.GetComponent<Animator>();
+        lunaAnim.AddTransition("lunaAttack", "Attack");
+        lunaAnim.AddLastingState("Death");
         var lunaUI = Ui("CanvasLunaBar", null).Off();
         var hands = Obj("LunaHands", hexchen, 0, 1, 1);
         hands.Trigger<BoxCollider>(1.5f);

@@ -74,7 +74,7 @@ static partial class World
             h.CrashClips = new[] { Clip("Crash1", 1), Clip("Crash2", 1.5f) };
             h.MoonLight = moon;
         });
-        haunebu.Audio(3, true);
+        haunebu.Audio(3, true).Play();
         haunebu.Add<HaunebuSound>(s => s.Haunebul = control);
         canvas.Add<HaunebuUI>(u =>
         {
@@ -103,10 +103,16 @@ static partial class World
         });
 
         // The automatic flak stands at flight height in the Haunebu's path.
-        var flak = Obj("AutomatikFlak", null, 0, 76, -300);
+        AutomatikFlak("AutomatikFlak", 0, 76, -300);
+    }
+
+    /// <summary>Its barrel fires level: the elevation is an animation that nothing plays here.</summary>
+    static void AutomatikFlak(string name, float x, float y, float z)
+    {
+        var flak = Obj(name, null, x, y, z);
         flak.Trigger<BoxCollider>(300);
         flak.Add<Animator>();
-        var turret = Obj("AutomatikFlakTurret", flak);
+        var turret = Obj(name + "Turret", flak);
         flak.Add<AutomatikFlak>(a =>
         {
             a.Flak = turret.transform;
@@ -178,6 +184,8 @@ static partial class World
             hull.Add<SubmarineCollider>(c => { c.Submarine = submarine; c.ColliderType = t; });
         }
         Obj("Rock", null, 440, 60, 700).Box(3, 3, 3);
+        // A second flak stands at sea height on the submarine's route.
+        AutomatikFlak("HarbourFlak", 300, 69, 850);
 
         var boarding = Obj("SubmarineBoarding", null, 430, 69, 766);
         boarding.Trigger<BoxCollider>(2);

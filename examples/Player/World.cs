@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using static Build;
 
@@ -101,21 +102,22 @@ static partial class World
     {
         var settings = Ui("PanelSettings", canvasStandard);
         var window = Ui("SettingsWindow", settings).Off();
-        Slider Slide(string name, float min, float max, float value) => Ui(name, window).Add<Slider>(s =>
+        Slider Slide(string name, float min, float max, float value, UnityAction<float> changed) => Ui(name, window).Add<Slider>(s =>
         {
             s.minValue = min;
             s.maxValue = max;
             s.value = value;
+            s.onValueChanged.AddListener(changed);
         });
         settings.Add<SettingsMenuUI>(s =>
         {
             s.musicEmitter = music;
             s.SettingsObj = window;
-            s.xSensMouse = Slide("SliderXSens", 10, 500, 200);
-            s.ySensMouse = Slide("SliderYSens", 10, 500, 200);
-            s.zoomSensMouse = Slide("SliderZoomSens", 10, 100, 40);
-            s.volume = Slide("SliderVolume", 0, 1, 1);
-            s.musicVolume = Slide("SliderMusicVolume", 0, 1, 1);
+            s.xSensMouse = Slide("SliderXSens", 10, 500, 200, v => s.ChangeXSens());
+            s.ySensMouse = Slide("SliderYSens", 10, 500, 200, v => s.ChangeYSens());
+            s.zoomSensMouse = Slide("SliderZoomSens", 10, 100, 40, v => s.ChangeScrollSens());
+            s.volume = Slide("SliderVolume", 0, 1, 1, v => s.ChangeVolume());
+            s.musicVolume = Slide("SliderMusicVolume", 0, 1, 1, v => music.volume = v);
             s.buttonMouseYInverse = Image("ButtonYInverse", window, "ButtonOff");
             s.buttonMinimap = Image("ButtonMinimap", window, "ButtonOn");
             s.Minimap = minimap;

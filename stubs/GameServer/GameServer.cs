@@ -20,6 +20,9 @@ public static class GameServer
         app.WaitForShutdown();
     }
 
+    /// <summary>A time as FinalUI shows it: hours in full, then minutes and seconds.</summary>
+    static string Clock(int seconds) => $"{seconds / 3600:00}:{seconds % 3600 / 60:00}:{seconds % 60:00}";
+
     public static WebApplication Start(int port, string folder)
     {
         Directory.CreateDirectory(Path.Combine(folder, "photos"));
@@ -55,7 +58,7 @@ public static class GameServer
             lock (writing)
                 return string.Join("\n", File.ReadAllLines(scores).Select(l => l.Split('\t', 2))
                     .OrderBy(p => float.Parse(p[0], CultureInfo.InvariantCulture))
-                    .Select((p, i) => $"{i + 1}. {p[1]} {TimeSpan.FromSeconds((int)float.Parse(p[0], CultureInfo.InvariantCulture)):hh\\:mm\\:ss}"));
+                    .Select((p, i) => $"{i + 1}. {p[1]} {Clock((int)float.Parse(p[0], CultureInfo.InvariantCulture))}"));
         });
         app.MapPost("/pages/_screenshot.php", async (HttpRequest request) =>
         {

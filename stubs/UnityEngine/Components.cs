@@ -31,6 +31,8 @@ namespace UnityEngine
         [NonSerialized] string enteredBy;
         [NonSerialized] float stateTime;
         readonly List<(string state, float time, string function)> events = new();
+        readonly Dictionary<string, string> triggerStates = new();
+        readonly HashSet<string> lastingStates = new(StringComparer.OrdinalIgnoreCase);
 
         public const float WalkSpeed = 2;
 
@@ -46,7 +48,12 @@ namespace UnityEngine
             else if (enteredBy == "bool" && string.Equals(state, name, StringComparison.OrdinalIgnoreCase)) Enter(EntryState, 0, null);
         }
 
-        public void SetTrigger(string name) => Enter(name, 0, "trigger");
+        public void SetTrigger(string name)
+        {
+            string next = triggerStates.TryGetValue(name, out var named) ? named : name;
+            Enter(next, 0, lastingStates.Contains(next) ? null : "trigger");
+        }
+
         public void ResetTrigger(string name) { }
         public void Play(string stateName, int layer, float normalizedTime) => Enter(stateName, normalizedTime, null);
         public void SetLayerWeight(int layerIndex, float weight) => layerWeights[layerIndex] = weight;
@@ -55,6 +62,13 @@ namespace UnityEngine
         /// <summary>An event of the clips there are none of: each time the state passes that
         /// point of its loop, the function is sent to this object (Player).</summary>
         public void AddEvent(string stateName, float time, string function) => events.Add((stateName, time, function));
+
+        /// <summary>What the controller asset would say (Player): the state a trigger leads to,
+        /// where it is not named after it.</summary>
+        public void AddTransition(string trigger, string stateName) => triggerStates[trigger] = stateName;
+
+        /// <summary>A state that does not end by itself, as a death (Player).</summary>
+        public void AddLastingState(string stateName) => lastingStates.Add(stateName);
 
         void Enter(string name, float time, string how)
         {
