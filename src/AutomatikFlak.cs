@@ -75,7 +75,8 @@ public class AutomatikFlak : MonoBehaviour {
 
     void OnTriggerExit(Collider entity) {
         // Haunebu 1 verlässt Attraktor -> Kein Ziel
-        if (entity.tag == "Haunebu" || entity.tag == "Submarine") Target = null;
+        // Only the current target leaving clears it.
+        if (entity.transform == Target) Target = null;
     }
 
     void ResetShotActive() {

@@ -211,7 +211,9 @@ public class AvatarInteraction : MonoBehaviour
 
     void ResetWeaponAttack()
     {
-        GetComponent<AvatarInformation>().WeaponClone.transform.GetChild(0).GetComponent<DamageColliderPlayer>().isActive = false;
+        // Checked because LoadWeapon can destroy the clone during the cooldown.
+        if (GetComponent<AvatarInformation>().WeaponClone)
+            GetComponent<AvatarInformation>().WeaponClone.transform.GetChild(0).GetComponent<DamageColliderPlayer>().isActive = false;
         WeaponAttackActive = false;
     }
 
@@ -246,6 +248,7 @@ public class AvatarInteraction : MonoBehaviour
     void ResetSyringeAttack()
     {
         SyringeAttackActive = false;
-        GetComponent<AvatarInformation>().WeaponClone.transform.GetChild(0).GetComponent<DamageColliderPlayer>().isActive = false;
+        if (GetComponent<AvatarInformation>().WeaponClone)
+            GetComponent<AvatarInformation>().WeaponClone.transform.GetChild(0).GetComponent<DamageColliderPlayer>().isActive = false;
     }
 }

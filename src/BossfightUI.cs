@@ -27,7 +27,10 @@ public class BossfightUI : MonoBehaviour {
     public void BossFightBreak()
     {
         BossfightFrame.SetActive(false);
-        BossElements[0].SetActive(false);
+        // Only a running fight has a bar to hide; the state is reset as on the boss's death.
+        if (bossID != -1) BossElements[bossID].SetActive(false);
+        Boss = null;
+        bossID = -1;
     }
 
     void Update ()

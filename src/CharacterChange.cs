@@ -17,7 +17,7 @@ public class CharacterChange : MonoBehaviour
     private float timer = 0;
 
     public int ModelID = -1;
-    public float ZoomFactor = -10;
+    public float ZoomFactor = 10;
 
     // Start is called before the first frame update
     void Start()
@@ -50,7 +50,7 @@ public class CharacterChange : MonoBehaviour
         }
 
         // Phase 1 ends only when the field of view reaches 1. The view only narrows if ZoomFactor
-        // is positive, so its -10 default widens it.
+        // is positive.
         if (activeSwitch == 1 && Camera.main.GetComponent<Camera>().fieldOfView > 1)
         {
             Camera.main.GetComponent<Camera>().fieldOfView -= Time.deltaTime*ZoomFactor;

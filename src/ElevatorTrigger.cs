@@ -37,7 +37,9 @@ public class ElevatorTrigger : MonoBehaviour
             return;
         }
 
-        // Leaving before the ride starts reopens the door; StartMoving turns the trigger off.
+        // Leaving before the ride starts reopens the door and calls the ride off; StartMoving
+        // turns the trigger off.
+        CancelInvoke("CloseDoor");
         ElevatorDoors.OpenFlag = true;
     }
 

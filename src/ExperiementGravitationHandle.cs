@@ -77,8 +77,8 @@ public class ExperiementGravitationHandle : MonoBehaviour {
         // fr-FR groups thousands with spaces.
         MassText.text = mass.ToString("N0", CultureInfo.CreateSpecificCulture("fr-FR"));
 
-        // g = G·m/r².
-        double g = 0.00000000000006674 * mass / Mathf.Pow(current, 2);
+        // g = G·m/r²; with the handle at 0 there is no sphere and no pull.
+        double g = current == 0 ? 0 : 0.00000000000006674 * mass / Mathf.Pow(current, 2);
         float returnAngle = 0f;
 
         if (life <= 50f)

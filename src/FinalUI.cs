@@ -144,7 +144,7 @@ public class FinalUI : MonoBehaviour
 
     private IEnumerator WaitForSave()
     {
-        WWW data = new WWW("https://www.game-server.example/pages/_highscroreSave.php?name=" + WWW.EscapeURL(TextName.text) + "&time=" + gameTimer.ToString());
+        WWW data = new WWW("https://www.game-server.example/pages/_highscroreSave.php?name=" + WWW.EscapeURL(TextName.text) + "&time=" + gameTimer.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
         yield return data;
     }

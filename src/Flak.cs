@@ -41,6 +41,7 @@ public class Flak : MonoBehaviour {
     private Transform LocalPlayer;
     private float currentX = 0f;
 	private float currentY = 0f;
+    private bool mountClick = false;
 
     private const float Y_ANGLE_MIN = 0f;
     private const float Y_ANGLE_MAX = 2f;
@@ -66,7 +67,9 @@ public class Flak : MonoBehaviour {
         // Input is read only while manning the gun.
         if (!FlakCam.activeSelf) { return; }
         if (Input.GetKeyDown(KeyCode.Escape)) { Off(); }
-        if (Input.GetMouseButtonDown(0)) { Fire(); }
+        // The click that mounts the gun is not a shot.
+        if (Input.GetMouseButtonDown(0) && !mountClick) { Fire(); }
+        mountClick = false;
         if (Input.GetKeyDown(KeyCode.Alpha1)) { ReloadGun(); }
 
 		currentX += xSensitivity * Input.GetAxis("Mouse X");
@@ -90,6 +93,7 @@ public class Flak : MonoBehaviour {
     void OnMouseDown()
     {
         if (Vector3.Distance(LocalPlayer.position, transform.position) > 5f) { return; }
+        mountClick = true;
         Main.enabled = false;
         FlakCam.SetActive(true);
 

@@ -38,8 +38,9 @@ public class FlatCamera : MonoBehaviour
     void Start() 
     { 
         var angles = transform.eulerAngles;
-        xDeg = angles.x;
-        yDeg = angles.y;
+        // xDeg is the yaw and yDeg the pitch.
+        xDeg = angles.y;
+        yDeg = angles.x;
 
         currentDistance = distance;
         desiredDistance = distance;

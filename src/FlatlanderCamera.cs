@@ -44,11 +44,12 @@ public class FlatlanderCamera : MonoBehaviour
                 distance -= 0.2f;
         }
 
+        // The cursor stays locked while the right button is held and is freed on its release.
         if (Input.GetKeyDown(KeyCode.Mouse1))
         {
             Cursor.lockState = CursorLockMode.Locked;
         }
-        else
+        else if (Input.GetKeyUp(KeyCode.Mouse1))
             Cursor.lockState = CursorLockMode.None;
 
         // Pressing forward turns the avatar to the camera yaw, then skips orbit input for this

@@ -60,8 +60,8 @@ public class GlobusSprengung : MonoBehaviour {
         foreach (Collider entity in overlappingPoints) 
             if (entity.GetComponent<NPC_Navigation>()) entity.GetComponent<NPC_Navigation>().target = null;
 
-        // When already destroyed, the camera sequence is not replayed.
-        if (isDestroyed == 1) return;
+        // When already destroyed, the camera sequence is not replayed and the tag comes back at once.
+        if (isDestroyed == 1) { LocalPlayerTag(); return; }
 
         GlobusCamera.SetActive(true);
         StanardCanvas.SetActive(false);

@@ -131,9 +131,9 @@ public class HaunebulControl : MonoBehaviour
         bool haunebuOnGround = false;
         if (Speed == 0)
         {
-            // eulerAngles.x lies in 0..360, so a slight nose-down pitch such as 359.5 does not
-            // count as level.
-            if (Mathf.Abs(transform.eulerAngles.x) < 1) haunebuOnGround = true;
+            // eulerAngles.x lies in 0..360, so the pitch is taken as its signed difference from
+            // 0: a slight nose-down pitch such as 359.5 counts as level too.
+            if (Mathf.Abs(Mathf.DeltaAngle(0, transform.eulerAngles.x)) < 1) haunebuOnGround = true;
         }
 
         // These amounts are degrees per frame. Steering sideways also adds nose-up pitch.
@@ -186,8 +186,9 @@ public class HaunebulControl : MonoBehaviour
         life -= _dmgVal;
         if (life <= 0)
         {
-            GameObject crash = Instantiate(ExplosionPrefab, transform.parent);
-            // Unparented so the effect stays in place; it is removed after 10 s.
+            GameObject crash = Instantiate(ExplosionPrefab, transform);
+            // Spawned at the craft, then unparented so the effect stays in place; it is removed
+            // after 10 s.
             crash.transform.parent = null;
             Destroy(crash, 10);
             CanvasHaunebu.GetComponent<HaunebuUI>().temp = 100;
@@ -213,6 +214,8 @@ public class HaunebulControl : MonoBehaviour
         transform.position = startPosition;
         transform.localScale = startScale;
         transform.eulerAngles = Vector3.zero;
+        // Undoes the kinematic body set on destruction, so crashes register again.
+        GetComponent<Rigidbody>().isKinematic = false;
         LocalPlayer.GetComponent<AvatarController>().haunebuMounted = false;
         // Snaps the avatar onto RespawnPoint, then reparents it to SpawnPoint while keeping that
         // world position. Needs an object named "GameManager".

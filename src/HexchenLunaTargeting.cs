@@ -56,9 +56,9 @@ public class HexchenLunaTargeting : MonoBehaviour {
         if (lunabewusstsein <= 0) {
             if (PlayerPrefs.GetInt("Luna") == 0) PlayerPrefs.SetInt("Luna", 1);
             var animState = anim.GetCurrentAnimatorStateInfo(0);
-            // Checking the state keeps the death trigger and sound from firing again once the
-            // Death state is reached.
-            if (!animState.IsName("Death")) {
+            // Checking the current and the next state keeps the death trigger and sound from firing
+            // again while the Death state is entered or reached.
+            if (!animState.IsName("Death") && !anim.GetNextAnimatorStateInfo(0).IsName("Death")) {
                 anim.SetTrigger("death");
                 GetComponent<NavMeshAgent>().speed = 0;
                 GetComponent<NavMeshAgent>().Stop();
@@ -101,11 +101,12 @@ public class HexchenLunaTargeting : MonoBehaviour {
                 if (animState.IsName("Movement") && !SchwurbelSoundEmitter.isPlaying && randomValue < 0.5f) Schwurbel();
             } // end if
         } else {
-            // Within 3 units she attacks unless already attacking or schwurbling, or schwurbel
-            // audio is playing.
+            // Within 3 units she attacks unless already attacking (or changing into Attack) or
+            // schwurbling, or schwurbel audio is playing.
             if (dist <= 3.0f) {
                 var animState = anim.GetCurrentAnimatorStateInfo(0);
-                if (!animState.IsName("Attack") && !anim.GetCurrentAnimatorStateInfo(0).IsName("Schwurbel") &&
+                if (!animState.IsName("Attack") && !anim.GetNextAnimatorStateInfo(0).IsName("Attack") &&
+                    !anim.GetCurrentAnimatorStateInfo(0).IsName("Schwurbel") &&
                     !SchwurbelSoundEmitter.isPlaying) {
                     anim.SetTrigger("lunaAttack");
                     // Hitboxes go live 1 second after the trigger and stay on for 2.1, from 1.0 to

@@ -74,7 +74,8 @@ public class KingFlo : MonoBehaviour {
 
         // has target
         if (Target) {
-            // check for new destination
+            // check for new destination; a boss stopped on losing the player walks again
+            if (agent.isStopped) agent.Resume();
             if (Vector3.Distance(agent.destination, Target.position) > 0.25f) agent.SetDestination(Target.position);
 
             // check for attackType

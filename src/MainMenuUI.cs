@@ -131,8 +131,8 @@ public class MainMenuUI : MonoBehaviour
 
         NavMeshHit hit;
         // Places the generator on the Default navmesh area within 5 units of the player, lowered
-        // by 0.15.
-        NavMesh.SamplePosition(LocalPlayer.transform.position, out hit, 5, 1 << NavMesh.GetNavMeshLayerFromName("Default"));
+        // by 0.15. Without navmesh in reach it is kept.
+        if (!NavMesh.SamplePosition(LocalPlayer.transform.position, out hit, 5, 1 << NavMesh.GetNavMeshLayerFromName("Default"))) return;
         GameObject generator = Instantiate(Generator);
         generator.transform.position = hit.position - new Vector3(0, 0.15f, 0);
         // The generator is single use: the flag is cleared after placing it.

@@ -53,11 +53,11 @@ public class P900 : MonoBehaviour {
         // zoom interface
         if (Input.GetAxis("Mouse ScrollWheel") < 0) {
             // Scrolling down narrows the view by 2 degrees per step, down to a floor of 1;
-            // scrolling up widens it by 2 per step.
+            // scrolling up widens it by 2 per step, up to 110.
             if (P900Cam.GetComponent<Camera>().fieldOfView >= 3.0f) P900Cam.GetComponent<Camera>().fieldOfView -= 2.0f;
             else P900Cam.GetComponent<Camera>().fieldOfView = 1.0f;
         } else if (Input.GetAxis("Mouse ScrollWheel") > 0) {
-            if (P900Cam.GetComponent<Camera>().fieldOfView <= 110.0f) P900Cam.GetComponent<Camera>().fieldOfView += 2.0f;
+            if (P900Cam.GetComponent<Camera>().fieldOfView <= 108.0f) P900Cam.GetComponent<Camera>().fieldOfView += 2.0f;
             else P900Cam.GetComponent<Camera>().fieldOfView = 110.0f;
         } // if-else
 

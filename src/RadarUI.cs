@@ -44,7 +44,7 @@ public class RadarUI : MonoBehaviour
         // The shown speed is truncated; the uploaded value keeps full precision.
         SpeedText.text = "v_mess: " + ((int)_speed).ToString() + " km/h";
 
-        speed = _speed.ToString();
+        speed = _speed.ToString(System.Globalization.CultureInfo.InvariantCulture);
 
         CanvasStandard.SetActive(false);
         MainPanel.SetActive(true);

@@ -210,9 +210,9 @@ public class SubmarineControl : MonoBehaviour
         crash.GetComponent<AudioSource>().loop = false;
         crash.GetComponent<AudioSource>().Play();
         Destroy(crash, 10);
-        // Damage is Speed times an int from 50 to 99, e.g. 500–990 at Speed 10. It is computed
-        // before Speed is zeroed.
-        float damage = Speed * Random.Range(50, 100);
+        // Damage is |Speed| times an int from 50 to 99, e.g. 500–990 at Speed 10 or -10. It is
+        // computed before Speed is zeroed.
+        float damage = Mathf.Abs(Speed) * Random.Range(50, 100);
         Speed = 0;
         depthRuder = 0;
         switch (type)

@@ -58,8 +58,9 @@ public class SubmarineUI : MonoBehaviour
 
         string textSpeed = Mathf.Abs(Controller.Speed).ToString("0");
 
-        // The tens digit is fixed to "1", so the display covers 0 to 19.
-        if (Mathf.Abs(Controller.Speed) >= 10)
+        // The tens digit is fixed to "1", so the display covers 0 to 19. The rounded text decides,
+        // so 9.5 shows as 10.
+        if (textSpeed.Length > 1)
         {
             TextDezi.text = "1";
             TextEiner.text = textSpeed[1].ToString();

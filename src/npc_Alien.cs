@@ -45,13 +45,15 @@ public class NPC_Alien : MonoBehaviour
             x = relativePos.x;
 
             // Locks on only within 0.1 units of the forward axis. Otherwise the current target is
-            // kept and nothing more happens this frame.
+            // kept, the laser and attack stop and nothing more happens this frame.
             if (relativePos.x > -0.1 && relativePos.x < 0.1)
             {
                 npc.GetComponent<NPC_Navigation>().target = LocalPlayer.transform;
             }
             else
             {
+                npc.GetComponent<Animator>().SetBool("alien_attack", false);
+                LaserGroup.SetActive(false);
                 return;
             }
         }

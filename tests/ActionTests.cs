@@ -65,6 +65,9 @@ public class AttackTests : WorldTest
         Assert.InRange(Enemy("Enemy1").life, 20, 25);
         Run("wait 1.5", "press Alpha2", "enter SchultueteHit Enemy1");
         Assert.InRange(Enemy("Enemy1").life, 10, 20);
+        // Removing the weapon during the cooldown still ends the swing.
+        Run("button PanelMain RemoveWeapon", "wait 1.5");
+        Assert.False(Avatar.GetComponent<AvatarInteraction>().WeaponAttackActive);
     }
 
     [Fact]
@@ -96,6 +99,9 @@ public class AttackTests : WorldTest
         Assert.False(Info.WeaponClone);
         Assert.Equal("Empty", Get<Image>("ImageWeapon").sprite.name);
         Assert.Equal(30, Enemy("Enemy1").life);
+        // The broken syringe's cooldown still ends (Dispose checks that nothing threw).
+        Run("wait 1");
+        Assert.False(Avatar.GetComponent<AvatarInteraction>().SyringeAttackActive);
     }
 
     [Fact]

@@ -155,7 +155,7 @@ public class FriendlyNpcTests : WorldTest
         }
         Assert.True(jumped);
         Assert.True(Vector3.Distance(cat, Find("Cat").transform.position) > 0.1f);
-        Assert.InRange(Vector3.Distance(cat, Find("Cat").transform.position), 0, 5);
+        Assert.InRange(Vector3.Distance(new Vector3(12, 0, 12), Find("Cat").transform.position), 0, 5);
     }
 
     [Fact]
@@ -246,6 +246,18 @@ public class BossTests : WorldTest
         Assert.Equal(150, Harald.life);
         Assert.False(Find("HaraldGate").activeSelf);
         Assert.False(Find("BossfightFrame").activeSelf);
+    }
+
+    [Fact]
+    public void ADeathEndsTheRunningBossFightAndHidesItsBar()
+    {
+        Run("goto HexchenLuna 2.5", "enter HexchenLunaAggression", "wait 0.1");
+        Assert.True(Find("BossHexchen").activeInHierarchy);
+        Run("button avatar GetHit 200", "wait 5.1");
+        Assert.False(Find("BossfightFrame").activeSelf);
+        Assert.False(Find("BossHexchen").activeSelf);
+        Run("goto Harald 3", "enter HaraldAggression", "wait 0.1");
+        Assert.True(Find("BossHarald").activeInHierarchy);
     }
 
     [Fact]

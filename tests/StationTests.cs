@@ -14,8 +14,11 @@ public class FlakTests : WorldTest
     {
         Run("goto Flak 6", "click Flak");
         Assert.False(Find("FlakCam").activeSelf);
-        Run("goto Flak", "click Flak");
+        // The left click that mounts the gun fires no shot, and the cursor stays locked.
+        Run("goto Flak", "hold Mouse0", "click Flak", "wait 0.1", "release Mouse0", "wait 0.1");
         Assert.True(Find("FlakCam").activeSelf);
+        Assert.Equal(6, Bullets);
+        Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
         Assert.False(Get<Camera>("Main Camera").enabled);
         Assert.False(Get<AvatarController>("avatar").enabled);
         Run("press Mouse0");
@@ -37,7 +40,7 @@ public class FlakTests : WorldTest
     [Fact]
     public void SixShotsThenAScrewReloadsAndScrewsStayBelow100()
     {
-        Run("goto Flak", "click Flak");
+        Run("goto Flak", "click Flak", "wait 0.1");
         for (int i = 0; i < 7; i++) Run("press Mouse0");
         Assert.Equal(0, Gun.availableBullets);
         Assert.Equal(1, Info.screws);
@@ -125,6 +128,9 @@ public class ExperimentTests : WorldTest
         Run("wait 0.1");
         Assert.InRange(Find("Senkblei").transform.localEulerAngles.z, 0.1f, 89);
         Assert.True(Find("SignGravitation").activeSelf);
+        // At the leftmost position there is no sphere and the plumb hangs straight.
+        Run("axis \"Mouse X\" -1", "wait 0.5", "axis \"Mouse X\" 0");
+        Assert.Equal(0, Find("Senkblei").transform.localEulerAngles.z);
         Run("mouseup GravitationHandle");
         Assert.False(Get<FlatCamera>("Main Camera").lockCamera);
     }
@@ -151,6 +157,9 @@ public class StoryTests : WorldTest
         Run("wait 43");
         Assert.True(Find("HaraldCam").activeSelf);
         Run("wait 15");
+        Assert.Equal("LocalAvatar", Avatar.tag);
+        // Blasting the ruins again plays nothing and leaves the avatar tagged.
+        Get<GlobusSprengung>("GlobusStatue").SwitchOnCamera();
         Assert.Equal("LocalAvatar", Avatar.tag);
         Run("quit");
         Restart();
@@ -221,9 +230,10 @@ public class StoryTests : WorldTest
         Assert.Equal("Rauschen", Get<VideoPlayer>("CharacterScreen0").clip.name);
         Run("goto CharacterScreen0 2", "click CharacterScreen0", "goto CharacterScreen2 4", "click CharacterScreen2", "wait 1");
         Assert.Equal(60, Camera.main.fieldOfView);
+        // The screens zoom at their script's 10 degrees a second.
         Run("goto CharacterScreen2 2", "click CharacterScreen2", "wait 1");
-        Assert.InRange(Camera.main.fieldOfView, 25, 35);
-        Run("wait 1.1");
+        Assert.InRange(Camera.main.fieldOfView, 45, 55);
+        Run("wait 5.1");
         Assert.Equal("Naddl", Info.AvatarName);
         Assert.Equal(2, StaticVar.modelID);
         Assert.Equal(3, Info.dynamit);
@@ -234,7 +244,7 @@ public class StoryTests : WorldTest
         Assert.Same(Avatar, Manager.ModelInstance);
         Assert.Equal("Rauschen", Get<VideoPlayer>("CharacterScreen2").clip.name);
         Assert.Equal("Vae lium", Get<VideoPlayer>("CharacterScreen0").clip.name);
-        Run("wait 2.1");
+        Run("wait 6");
         Assert.Equal(60, Camera.main.fieldOfView);
     }
 }

@@ -83,10 +83,12 @@ public class HaunebuTests : WorldTest
         Assert.True(Get<AudioSource>("TempAlert").isPlaying);
         Run("hold Q", "wait 3");
         Assert.Equal(Vector3.zero, Find("Haunebu").transform.localScale);
+        Assert.Equal(Find("Haunebu").transform.position, Find("HaunebuExplosion(Clone)").transform.position);
         Assert.False(Haunebu.isBoarded);
         Assert.Equal(0, Info.life);
         Run("release Q", "wait 5");
         Assert.Equal(start, Find("Haunebu").transform.position);
+        Assert.False(Get<Rigidbody>("Haunebu").isKinematic);
         Assert.Equal(10000, Haunebu.life);
         Assert.Equal(100, Info.life);
         Assert.Same(Find("SpawnPoint").transform, Avatar.transform.parent);
@@ -158,6 +160,11 @@ public class SubmarineTests : WorldTest
         Assert.Equal(0, Sub.Speed);
         Run("exit FrontCollider Rock", "wait 1");
         Assert.True(Sub.Speed > 0);
+        // Reversing into the rock costs life too.
+        float life = Sub.life;
+        Run("button SubmarinePanel ChangeSpeed -8", "wait 5", "enter BackCollider Rock");
+        Assert.True(Sub.life < life);
+        Assert.True(Sub.backCollision);
     }
 
     [Fact]

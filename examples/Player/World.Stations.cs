@@ -201,7 +201,6 @@ static partial class World
                 c.Rauschen = new VideoClip { name = "Rauschen" };
                 c.Avatar = new VideoClip { name = Menu.AvatarNames[i] };
                 c.ModelID = i;
-                c.ZoomFactor = 30;
             });
         }
         foreach (var screen in screens) screen.OtherPlayers = System.Array.ConvertAll(System.Array.FindAll(screens, s => s != screen), s => s.gameObject);

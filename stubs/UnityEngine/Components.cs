@@ -58,6 +58,9 @@ namespace UnityEngine
         public void Play(string stateName, int layer, float normalizedTime) => Enter(stateName, normalizedTime, null);
         public void SetLayerWeight(int layerIndex, float weight) => layerWeights[layerIndex] = weight;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { state = state, normalizedTime = stateTime };
+        /// <summary>States change at once here, with no transition between them, so there is never
+        /// a next state.</summary>
+        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo();
 
         /// <summary>An event of the clips there are none of: each time the state passes that
         /// point of its loop, the function is sent to this object (Player).</summary>

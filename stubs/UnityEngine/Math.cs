@@ -165,6 +165,14 @@ namespace UnityEngine
         public static float Clamp01(float v) => Clamp(v, 0, 1);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 
+        /// <summary>The shortest turn from current to target, above -180 and up to 180.</summary>
+        public static float DeltaAngle(float current, float target)
+        {
+            float delta = (target - current) % 360;
+            if (delta < 0) delta += 360;
+            return delta > 180 ? delta - 360 : delta;
+        }
+
         public static float LerpAngle(float a, float b, float t)
         {
             float delta = (b - a) % 360;
