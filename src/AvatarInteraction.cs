@@ -211,8 +211,9 @@ public class AvatarInteraction : MonoBehaviour
 
     void ResetWeaponAttack()
     {
-        // Checked because LoadWeapon can destroy the clone during the cooldown.
-        if (GetComponent<AvatarInformation>().WeaponClone)
+        // Checked because LoadWeapon can destroy the clone during the cooldown, or load the discus,
+        // which has no child.
+        if (GetComponent<AvatarInformation>().WeaponClone && GetComponent<AvatarInformation>().WeaponClone.transform.childCount > 0)
             GetComponent<AvatarInformation>().WeaponClone.transform.GetChild(0).GetComponent<DamageColliderPlayer>().isActive = false;
         WeaponAttackActive = false;
     }
@@ -248,7 +249,7 @@ public class AvatarInteraction : MonoBehaviour
     void ResetSyringeAttack()
     {
         SyringeAttackActive = false;
-        if (GetComponent<AvatarInformation>().WeaponClone)
+        if (GetComponent<AvatarInformation>().WeaponClone && GetComponent<AvatarInformation>().WeaponClone.transform.childCount > 0)
             GetComponent<AvatarInformation>().WeaponClone.transform.GetChild(0).GetComponent<DamageColliderPlayer>().isActive = false;
     }
 }

@@ -65,8 +65,10 @@ public class AttackTests : WorldTest
         Assert.InRange(Enemy("Enemy1").life, 20, 25);
         Run("wait 1.5", "press Alpha2", "enter SchultueteHit Enemy1");
         Assert.InRange(Enemy("Enemy1").life, 10, 20);
-        // Removing the weapon during the cooldown still ends the swing.
+        // Removing the weapon, or changing to the discus, during the cooldown still ends the swing.
         Run("button PanelMain RemoveWeapon", "wait 1.5");
+        Assert.False(Avatar.GetComponent<AvatarInteraction>().WeaponAttackActive);
+        Run("button avatar LoadWeapon 1", "press Alpha2", "button avatar LoadWeapon 2", "wait 1.5");
         Assert.False(Avatar.GetComponent<AvatarInteraction>().WeaponAttackActive);
     }
 
