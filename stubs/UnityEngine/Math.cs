@@ -173,13 +173,7 @@ namespace UnityEngine
             return delta > 180 ? delta - 360 : delta;
         }
 
-        public static float LerpAngle(float a, float b, float t)
-        {
-            float delta = (b - a) % 360;
-            if (delta < 0) delta += 360;
-            if (delta > 180) delta -= 360;
-            return a + delta * Clamp01(t);
-        }
+        public static float LerpAngle(float a, float b, float t) => a + DeltaAngle(a, b) * Clamp01(t);
     }
 
     public static class Random
